@@ -91,6 +91,7 @@ namespace UnityEngine
 	public static class AudioListener { public static float volume = 1; }
 	public static class Debug { public static void LogError(object message) => Console.Error.WriteLine(message); }
 
+#pragma warning disable CS0660, CS0661
 	public class Object
 	{
 		public string name;

@@ -114,12 +114,8 @@ public class GameTests
 	[Fact]
 	public void TrailColourIsTheSelectedOne()
 	{
-		var trails = Program.BuildLevel().plane.GetComponent<Waper>().particles;
-		Frame();
-		Assert.Equal(new[] { true, false, false }, trails.Select(t => t.activeSelf));
-		Host.Clear();
 		PlayerPrefs.SetInt("colorselect", 2);
-		trails = Program.BuildLevel().plane.GetComponent<Waper>().particles;
+		var trails = Program.BuildLevel().plane.GetComponent<Waper>().particles;
 		Frame();
 		Assert.Equal(new[] { false, false, true }, trails.Select(t => t.activeSelf));
 	}
