@@ -303,12 +303,13 @@ namespace UnityEngine
 			if (Time.deltaTime > 0)
 				foreach (var b in bodies) b.velocity = (b.transform.position - b.from) / Time.deltaTime;
 			var colliders = Object.FindObjectsOfType<Collider>();
+			var underBody = colliders.Select(c => c.GetComponentInParent<Rigidbody>() != null).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Length; i++)
 				for (int j = i + 1; j < colliders.Length; j++)
 				{
 					var (a, b) = (colliders[i], colliders[j]);
-					if ((a.isTrigger || b.isTrigger) && (a.GetComponentInParent<Rigidbody>() != null || b.GetComponentInParent<Rigidbody>() != null) && a.Overlaps(b)
+					if ((a.isTrigger || b.isTrigger) && (underBody[i] || underBody[j]) && a.Overlaps(b)
 						&& now.Add((a, b)) && !touching.Contains((a, b)))
 					{
 						a.gameObject.Send("OnTriggerEnter", b);
