@@ -34,8 +34,8 @@ public class GBNHZshowReward : MonoBehaviour
             if (adState.Equals("hide")) 
 			{
                 PauseOff();
-                GetReward();
             }
+			if (adState.Equals("incentivized_result_complete")) GetReward();
         });
 		Heyzap.HZIncentivizedAd.SetDisplayListener(adDisplayListener);
 	}

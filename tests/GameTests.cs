@@ -15,7 +15,7 @@ public class GameTests
 	{
 		Host.Clear();
 		PlayerPrefs.DeleteAll();
-		(Time.timeScale, AudioListener.volume, HZIncentivizedAd.fills) = (1, 1, true);
+		(Time.timeScale, AudioListener.volume, HZIncentivizedAd.fills, HZIncentivizedAd.watchedToEnd) = (1, 1, true, true);
 		Input.acceleration = new Vector3(0, -0.6f, 0);
 	}
 
@@ -197,7 +197,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void RewardedAdPaysAndKeepsAPausedGamePaused()
+	public void RewardedAdPaysForAWholeViewAndKeepsAPausedGamePaused()
 	{
 		PlayerPrefs.SetInt("money", 100);
 		var button = Program.BuildMenu();
@@ -211,6 +211,11 @@ public class GameTests
 		Assert.Equal((1, 1), (Time.timeScale, AudioListener.volume));
 
 		Time.timeScale = 0;
+		button.OnClick();
+		Program.Run(2);
+		Assert.Equal((600, 0, 1), (menu.money, Time.timeScale, AudioListener.volume));
+
+		HZIncentivizedAd.watchedToEnd = false;
 		button.OnClick();
 		Program.Run(2);
 		Assert.Equal((600, 0, 1), (menu.money, Time.timeScale, AudioListener.volume));
