@@ -26,8 +26,8 @@ public class SmoothFollowCSharp : MonoBehaviour {
 			distance = maxdistance;
 		}
 
-		float wantedRotationAngle = target[awakeinst.Insatnce.idPlane].eulerAngles.y;
-		float wantedHeight = target[awakeinst.Insatnce.idPlane].position.y + height;
+		float wantedRotationAngle = target[awakeinst.Instance.idPlane].eulerAngles.y;
+		float wantedHeight = target[awakeinst.Instance.idPlane].position.y + height;
 
 		float currentRotationAngle = transform.eulerAngles.y;
 		float currentHeight = transform.position.y;
@@ -39,12 +39,12 @@ public class SmoothFollowCSharp : MonoBehaviour {
 
 		Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
 
-		transform.position = target[awakeinst.Insatnce.idPlane].position;
+		transform.position = target[awakeinst.Instance.idPlane].position;
 		transform.position -= currentRotation * Vector3.forward * distance;
 
 		// The eased height replaces the target's y, so the camera lags vertically.
 		transform.position = new Vector3(transform.position.x,currentHeight,transform.position.z);
 
-		transform.LookAt (target[awakeinst.Insatnce.idPlane]);
+		transform.LookAt (target[awakeinst.Instance.idPlane]);
 	}
 }

@@ -5,7 +5,7 @@ using UnityStandardAssets.CrossPlatformInput;
 public class airPlaneController : MonoBehaviour {
 
 	static airPlaneController _instance;
-	public static airPlaneController Insatnce { 
+	public static airPlaneController Instance { 
 
 		get { 
 			// Looked up once, then cached.
@@ -56,7 +56,7 @@ public class airPlaneController : MonoBehaviour {
 
 				// Outside the 0.05 dead zone, and while needtorestore is set, pitch and roll ease
 				// back to level.
-				if (Mathf.Abs (accelerator.y) >= 0.05f && awakeinst.Insatnce.needtorestore) {
+				if (Mathf.Abs (accelerator.y) >= 0.05f && awakeinst.Instance.needtorestore) {
 					euler.y += accelerator.x;
 					euler.x = Mathf.Lerp (euler.x, 0, Time.deltaTime);
 					euler.z = Mathf.Lerp (euler.z, 0, Time.deltaTime);
@@ -103,40 +103,40 @@ public class airPlaneController : MonoBehaviour {
 	{
 		if(coll.gameObject.CompareTag("ground"))
 		{
-			awakeinst.Insatnce._Pause (0);
-			awakeinst.Insatnce.Lose("Try Again", false);
+			awakeinst.Instance._Pause (0);
+			awakeinst.Instance.Lose("Try Again", false);
 		}
 		if(coll.transform.CompareTag("water"))
 		{
-			awakeinst.Insatnce._Pause (0);
-			awakeinst.Insatnce.Lose("You are drowned", false);
+			awakeinst.Instance._Pause (0);
+			awakeinst.Instance.Lose("You are drowned", false);
 		}
 		if(coll.gameObject.CompareTag("ring"))
 		{
 
-			awakeinst.Insatnce.money += 20;
-			awakeinst.Insatnce.numringspassed += 1;
+			awakeinst.Instance.money += 20;
+			awakeinst.Instance.numringspassed += 1;
 			// Nitro alternates between gaining 50 and spending 50 for a balloon: 0, then 50, then
 			// 0 plus one balloon.
-			if (awakeinst.Insatnce.nitro < 50) {
-				awakeinst.Insatnce.nitro += 50;
+			if (awakeinst.Instance.nitro < 50) {
+				awakeinst.Instance.nitro += 50;
 			} else {
-				awakeinst.Insatnce.nitro -= 50;
-				awakeinst.Insatnce.numbaloons += 1;
-				awakeinst.Insatnce.numbaloonstext.text = awakeinst.Insatnce.numbaloons.ToString ();
+				awakeinst.Instance.nitro -= 50;
+				awakeinst.Instance.numbaloons += 1;
+				awakeinst.Instance.numbaloonstext.text = awakeinst.Instance.numbaloons.ToString ();
 			}
-			awakeinst.Insatnce.moneyText.text =awakeinst.Insatnce.money.ToString();
-			awakeinst.Insatnce.mus.PlaySound (3, 0.7f);
+			awakeinst.Instance.moneyText.text =awakeinst.Instance.money.ToString();
+			awakeinst.Instance.mus.PlaySound (3, 0.7f);
 			// Rings are indexed by the count passed, so the ring just flown through is hidden and
 			// the next one is shown.
-			awakeinst.Insatnce.rings [awakeinst.Insatnce.numringspassed - 1].SetActive (false);
-			awakeinst.Insatnce.ringgui.GetComponentInChildren<Text> ().text = awakeinst.Insatnce.numringspassed.ToString () + " / " + awakeinst.Insatnce.rings.Count.ToString ();
-			if (awakeinst.Insatnce.maxnumrings > awakeinst.Insatnce.numringspassed)
-				awakeinst.Insatnce.rings [awakeinst.Insatnce.numringspassed].SetActive (true);
+			awakeinst.Instance.rings [awakeinst.Instance.numringspassed - 1].SetActive (false);
+			awakeinst.Instance.ringgui.GetComponentInChildren<Text> ().text = awakeinst.Instance.numringspassed.ToString () + " / " + awakeinst.Instance.rings.Count.ToString ();
+			if (awakeinst.Instance.maxnumrings > awakeinst.Instance.numringspassed)
+				awakeinst.Instance.rings [awakeinst.Instance.numringspassed].SetActive (true);
 
-			if (awakeinst.Insatnce.maxnumrings == awakeinst.Insatnce.numringspassed) {
-				awakeinst.Insatnce.controllers [2].SetActive (false);
-				awakeinst.Insatnce.Lose ("You Win", true);
+			if (awakeinst.Instance.maxnumrings == awakeinst.Instance.numringspassed) {
+				awakeinst.Instance.controllers [2].SetActive (false);
+				awakeinst.Instance.Lose ("You Win", true);
 			}
 		}
 	}

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class awakeinst : MonoBehaviour {
 
 	static awakeinst _instance;
-	public static awakeinst Insatnce { 
+	public static awakeinst Instance { 
 
 		get { 
 			// Looked up once, then cached.
