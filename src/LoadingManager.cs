@@ -173,7 +173,7 @@ public class LoadingManager : MonoBehaviour {
 				}
 
 				//We take the information stored in the prefab to instantiate it
-				Transform actual =  (Transform)(object)Instantiate(currentParent.childsInfo[partLoaded].prefab);
+				Transform actual =  Instantiate(currentParent.childsInfo[partLoaded].prefab);
 				actual.SetParent(currentParent.transform);
 				actual.localPosition = currentParent.childsInfo[partLoaded].position;
 				actual.localRotation = currentParent.childsInfo[partLoaded].rotation;

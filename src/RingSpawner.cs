@@ -55,7 +55,7 @@ public class RingSpawner : MonoBehaviour {
             break;
         }
 
-        GameObject ring = (GameObject)Instantiate(mesh, current.position + randirection, Quaternion.identity);
+        GameObject ring = Instantiate(mesh, current.position + randirection, Quaternion.identity);
         // Each ring faces the previous one, so the chain reads as a path.
         ring.transform.LookAt(current);
         ring.tag = "ring";
